@@ -1,9 +1,6 @@
 using System;
 using Clients.General.Extensions;
-using Clients.General.Helpers;
-using Clients.General.Middleware;
 using Clients.Method.Base;
-using Clients.Method.Exceptions;
 using Clients.Method.Handlers;
 using Clients.Method.Interfaces;
 using Clients.Method.Models;
