@@ -76,8 +76,9 @@ namespace Clients.Method.Clients
         /// <returns>Адрес</returns>
         public string GetPurchaseLink(int registerId)
         {
-            // The link is the URI the Purchase response came from, not anything in its body.
-            var link = Purchase(registerId).ResponseUri.ToString();
+            // The link is the URI the Purchase response came from, not anything in its body;
+            // null when the request failed and there is none.
+            var link = Purchase(registerId).ResponseUri?.ToString();
             Logger.Information("Платежная ссылка для заказа {OrderId}: {Link}", registerId, link);
             return link;
         }
@@ -149,7 +150,7 @@ namespace Clients.Method.Clients
                     .AddQueryParameter("life_period", lifePeriod);
 
                 if (!string.IsNullOrEmpty(Configuration.MtdRef))
-                    request.AddQueryParameter("mtd_ref", signature);
+                    request.AddQueryParameter("mtd_ref", Configuration.MtdRef);
 
                 var response = RestClient.Execute<Order>(request);
 

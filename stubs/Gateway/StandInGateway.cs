@@ -32,7 +32,7 @@ namespace Stubs.Gateway
                 var id = Interlocked.Increment(ref lastId);
                 orders[id] = new XElement("order", new XElement("id", id), new XElement("state", "REGISTERED"),
                     new XElement("amount", q["amount"]), new XElement("currency", q["currency"]),
-                    new XElement("description", q["description"]));
+                    new XElement("description", q["description"]), new XElement("reference", q["mtd_ref"]));
                 return Xml(orders[id]);
             });
             App.MapPost("webapi/Order", (HttpRequest request) =>

@@ -35,11 +35,14 @@ namespace Clients.Tests
         [Fact]
         public void RegisterThenGetOrderGiveTheSameOrder()
         {
-            var id = client.Register(150, "Чай & <сахар>").Data.Id;
+            configuration.MtdRef = "ref-1";
+            var registered = client.Register(150, "Чай & <сахар>");
+            var id = registered.Data.Id;
             var order = client.GetOrder(id).Data;
 
             Assert.Equal((id, 150, 643, "Чай & <сахар>", "REGISTERED"),
                 (order.Id, order.Amount, order.Currency, order.Description, order.State));
+            Assert.Contains("<reference>ref-1</reference>", registered.Content);
         }
 
         [Fact]
@@ -76,7 +79,7 @@ namespace Clients.Tests
         }
 
         [Fact]
-        public async Task GetOrderWithNoGatewayReturnsTheErrorInsteadOfThrowing()
+        public async Task CallsWithNoGatewayReturnTheErrorInsteadOfThrowing()
         {
             await gateway.App.StopAsync();
 
@@ -84,6 +87,7 @@ namespace Clients.Tests
 
             Assert.NotNull(response.ErrorException);
             Assert.Null(response.Data);
+            Assert.Null(client.GetPurchaseLink(1));
         }
     }
 }
